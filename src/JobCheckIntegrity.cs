@@ -1,0 +1,10 @@
+namespace Launcher
+{
+    class JobCheckIntegrity : Job
+    {
+        public override bool Run(JobManager jobManager, Context context)
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+
+
+
+using System.Security.Cryptography;
+using Launcher.Properties;
+
+namespace Launcher
+{
+    class JobCheckVersion : Job
+    {
+        public override bool Run(JobManager jobManager, Context context)
+        {
+            if (context.IsExit)
+            {
+                return false;
+            }
+
+            //現在のランチャーのバージョン
+            var nowPath = context.NowLauncherVersion();
+
+            var nowVersion = new Version(nowPath);
+            var latestVersion = new Version(context.GetLatestLauncherVersion().launcherVersion);
+
+            EventManager.SendUpdateWindow(this, new UpdateWindow(Resources.LatestVersionInstalled, false));
+            jobManager.Add(new JobCheckLocalGameInstall());
+
+            return true;
+        }
+    }
+}
