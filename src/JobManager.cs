@@ -7,8 +7,6 @@ using System;
 using Launcher.Properties;
 using System.Windows.Threading;
 using System.Text.Json;
-using Microsoft.WindowsAPICodePack.Shell;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System.IO.Compression;
 using System.Security.Principal;
 using System.Security.Cryptography;

@@ -1,0 +1,2 @@
+// EventManager's events are static: the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
