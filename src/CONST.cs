@@ -6,8 +6,8 @@ namespace Launcher
 {
     static class CONST
     {
-        public const string VERSIONAPI_URL = "https://api.lobby.example/v1/launcher";
-        public const string NEWSINFOAPI_URL = "https://api.lobby.example/v1/news";
+        public static readonly string VERSIONAPI_URL = (Environment.GetEnvironmentVariable("LOBBY_API_URL") ?? "https://api.lobby.example") + "/v1/launcher";
+        public static readonly string NEWSINFOAPI_URL = (Environment.GetEnvironmentVariable("LOBBY_API_URL") ?? "https://api.lobby.example") + "/v1/news";
 
         //ゲームのフォルダ名
         //インストールする時に上に作ったフォルダ名で作成する
