@@ -51,7 +51,7 @@ namespace Launcher
 
             string currentDirectory = System.Reflection.Assembly.GetEntryAssembly().Location.Replace("Launcher.dll", "");
             RegistryKey reg = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\{1E76E77C-6DEA-48AE-9A6D-989764A9DEV}}_is1");
-            reg.SetValue("ApplicationDataInstallLocation", destinationDirectoryName + "\\HoloearthApps");
+            reg.SetValue("ApplicationDataInstallLocation", destinationDirectoryName + CONST.GAME_DIR);
             reg.Close();
         }
 

@@ -23,7 +23,7 @@ namespace Launcher
             string baseDir = context.selectDirectory ?? "";
 
             // Windows のサブパス（区切りが混在していても後で正規化される）
-            string subPath = "\\HoloearthApps\\Holoearth\\Holoearth.exe";
+            string subPath = CONST.GAMEEXE_NAME;
 
             // 左の余分な区切りを削除して Path.Combine に渡す
             string gamePath = System.IO.Path.GetFullPath(

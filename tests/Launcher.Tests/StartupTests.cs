@@ -78,6 +78,7 @@ namespace Launcher.Tests
             finally
             {
                 running.Kill();
+                running.WaitForExit();
             }
 
             Assert.True(window.Exited);
