@@ -20,7 +20,7 @@ namespace Launcher.Tests
             var jobManager = new JobManager(context);
             jobManager.Add(new JobConnectionAPIVersion());
             jobManager.Add(new JobGameDL());
-
+            jobManager.SetEvent();
             jobManager.Start();
 
             using var client = new HttpClient();
@@ -66,7 +66,7 @@ namespace Launcher.Tests
             var context = new Context { selectDirectory = gameDirectory };
             var jobManager = new JobManager(context);
             jobManager.Add(new JobRunGame());
-
+            jobManager.SetEvent();
             jobManager.Start();
 
             Assert.True(window.Exited);
