@@ -247,7 +247,7 @@ namespace Launcher
             beforeQueue.Clear();
             foreach (Job job in queue)
             {
-                beforeQueue.AddFirst(job);
+                beforeQueue.AddLast(job);
             }
             queue.Clear();
             Action retryAction = () =>
