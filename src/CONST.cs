@@ -6,8 +6,10 @@ namespace Launcher
 {
     static class CONST
     {
-        public static readonly string VERSIONAPI_URL = (Environment.GetEnvironmentVariable("LOBBY_API_URL") ?? "https://api.lobby.example") + "/v1/launcher";
-        public static readonly string NEWSINFOAPI_URL = (Environment.GetEnvironmentVariable("LOBBY_API_URL") ?? "https://api.lobby.example") + "/v1/news";
+        //APIの接続先 (LOBBY_API_URL があればそちら)
+        static readonly string API_BASE_URL = Environment.GetEnvironmentVariable("LOBBY_API_URL") ?? "https://api.lobby.example";
+        public static readonly string VERSIONAPI_URL = API_BASE_URL + "/v1/launcher";
+        public static readonly string NEWSINFOAPI_URL = API_BASE_URL + "/v1/news";
 
         //ゲームのフォルダ名
         //インストールする時に上に作ったフォルダ名で作成する
