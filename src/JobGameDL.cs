@@ -84,8 +84,8 @@ namespace Launcher
             //ファイルチェック
             if (!DEBUG_FLAG.IS_NOMD5CHECK && !m.Equals(context.GetClientVersion().md5))
             {
-                //フォルダ削除
-                Directory.Delete(context.selectDirectory, true);
+                //DLしたファイル削除
+                File.Delete(context.selectDirectory + "\\" + fileName);
 
                 throw new MD5Exception();
             }
