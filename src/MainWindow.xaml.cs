@@ -334,7 +334,7 @@ namespace Launcher
                     // Width is scaled to the fixed 310-pixel track. For example, 50 of 200 units
                     // read gives 310 / 200 * 50 = 77.5 pixels.
                     float onePer = (float)PROGRESSBAR_MAX_SIZE / dp.ContentLength;
-                    ProgressBar2.Width = dp.ReadByte * onePer;
+                    ProgressBar2.Width = dp.ContentLength > 0 ? dp.ReadByte * onePer : 0;
 
                     // Text is updated only once there is a positive length, bytes read and
                     // percentage; until then only the bar width changes.
@@ -855,15 +855,15 @@ namespace Launcher
 
                 foreach (ResponseNewsJson.NewsInfo info in newsList)
                 {
-                    // Titles over 30 characters are cut to the first 30. The button width is 16
-                    // pixels per character of the full title, so a 40-character title gets 640
-                    // pixels.
+                    // Titles over 30 characters are cut to the first 30 and end with an ellipsis.
+                    // The button width is 16 pixels per character of the full title, so a
+                    // 40-character title gets 640 pixels.
                     int size = 16;
-                    string title = info.title.Length > 30 ? info.title.Substring(0, 30) : info.title;
+                    string title = info.title.Length > 30 ? info.title.Substring(0, 30) + "…" : info.title;
 
                     Button button = new Button();
                     button.Style = (Style)this.Resources["HoverButtonStyle"];
-                    button.Content = title + "…";
+                    button.Content = title;
                     button.Margin = new Thickness(0, 0, 0, 3);
                     button.Width = size * info.title.Length;
                     button.FontSize = size;
@@ -1146,14 +1146,11 @@ namespace Launcher
         }
 
         /// <summary>
-        /// The image is downloaded synchronously on the UI thread, inside the Dispatcher call.
-        /// OnLoad decodes the whole stream during EndInit, and Freeze makes the bitmap read-only
-        /// and shareable across threads.
+        /// WPF downloads the image from its URL in the background, so the UI thread does not wait
+        /// for it, and a failed download leaves the banner blank instead of throwing.
         /// </summary>
         private void CreateBanner(ResponseNewsJson.BannerInfo info)
         {
-            using var wc = new WebClient();
-
             Button button = new Button();
 
             button.Style = (Style)this.Resources["NewsTitleButtonStyle"];
@@ -1166,13 +1163,11 @@ namespace Launcher
             };
 
 
-            MemoryStream stream = new MemoryStream(wc.DownloadData(info.imgUrl));
             BitmapImage bi = new BitmapImage();
             bi.BeginInit();
-            bi.StreamSource = stream;
+            bi.UriSource = new Uri(info.imgUrl);
             bi.CacheOption = BitmapCacheOption.OnLoad;
             bi.EndInit();
-            bi.Freeze();
 
             Image image = new Image();
             image.Source = bi;
