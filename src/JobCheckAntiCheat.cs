@@ -1,16 +1,5 @@
 using System;
 
-
-
-
-
-using Launcher.Properties;
-using System.Windows.Threading;
-using System.Text.Json;
-using System.IO.Compression;
-using System.Security.Principal;
-using System.Security.Cryptography;
-
 namespace Launcher
 {
     //アンチチートの起動、終了チェック
