@@ -90,15 +90,7 @@ namespace Launcher
                 catch (JsonException ex)
                 {
                     Logger.Log(ex, "JsonException 発生");
-
-                    if (context.IsDebugWindow)
-                    {
-                        ShowUserMessage(ERROR_CODE.JSON, ex, context);
-                    }
-                    else
-                    {
-                        ShowUserMessage(ERROR_CODE.JSON, ex, context);
-                    }
+                    ShowUserMessage(ERROR_CODE.JSON, ex, context);
                 }
                 catch (InvalidDataException ex)
                 {
@@ -156,7 +148,7 @@ namespace Launcher
                         case ERROR_LOCK_VIOLATION:
                             ShowUserMessage(ERROR_CODE.FILE_IN_USE, ex, context, job);
                             break;
-                        case unchecked((int)ERROR_DISK_FULL):
+                        case ERROR_DISK_FULL:
                             ShowUserMessage(ERROR_CODE.AVAILABLEFREESPACE, ex, context);
                             break;
                         default:
@@ -191,14 +183,13 @@ namespace Launcher
 
             var msg = UserMessageFactory.Create(code, ex, context);
 
-            string text = msg.Title + "\n\n " +
-               string.Join("\n ", new List<string> { msg.Description });
+            string text = msg.Title + "\n\n " + msg.Description;
 
             if (msg.LikelyFixableByRetry)
             {
                 ShowRetryDialog(
                     message: text,
-                    erroeCode: msg.Code,
+                    errorCode: msg.Code,
                     next: next,
                     exception: ex!);
                 return;
@@ -210,7 +201,7 @@ namespace Launcher
             {
                 ShowForceRetryDialog(
                     message: text,
-                    erroeCode: msg.Code,
+                    errorCode: msg.Code,
                     next: next,
                     exception: ex!);
                 return;
@@ -220,29 +211,22 @@ namespace Launcher
 
                 ShowExitDialog(
                     message: text,
-                    erroeCode: msg.Code,
+                    errorCode: msg.Code,
                     exception: ex!);
             }
             else
             {
                 ShowMessageDialog(
                     message: text,
-                    erroeCode: msg.Code,
+                    errorCode: msg.Code,
                     exception: ex!,
                     context: context);
             }
         }
 
         // ダイアログ表示・リトライ
-        private bool ShowRetryDialog(string message, ERROR_CODE erroeCode, Job? next, Exception? exception)
+        private bool ShowRetryDialog(string message, ERROR_CODE errorCode, Job? next, Exception? exception)
         {
-            string extra = string.Empty;
-            if (exception is WebException we &&
-                we.Status == WebExceptionStatus.ProtocolError)
-            {
-                var code = ((HttpWebResponse)we.Response).StatusCode;
-            }
-
             // リトライ用のアクション
             beforeQueue.Clear();
             foreach (Job job in queue)
@@ -279,15 +263,13 @@ namespace Launcher
         // Force再起動専用（リトライ・依存queue操作なし）
         private bool ShowForceRetryDialog(
             string message,
-            ERROR_CODE erroeCode,
+            ERROR_CODE errorCode,
             Job? next,
             Exception? exception)
         {
-            string mess_title = Properties.Resources.Title;
-
             _ = System.Windows.MessageBox.Show(
                 message,
-                mess_title,
+                Properties.Resources.Title,
                 System.Windows.MessageBoxButton.OK,
                 System.Windows.MessageBoxImage.Error);
 
@@ -297,7 +279,7 @@ namespace Launcher
             return true;
         }
         // ダイアログ表示・メッセージ
-        private bool ShowMessageDialog(string message, ERROR_CODE erroeCode, Exception exception, Context? context = null)
+        private bool ShowMessageDialog(string message, ERROR_CODE errorCode, Exception exception, Context? context = null)
         {
             Action action = () =>
             {
@@ -313,15 +295,14 @@ namespace Launcher
                 }
             };
             string extra = "";
-            if (erroeCode == ERROR_CODE.AVAILABLEFREESPACE)
+            if (errorCode == ERROR_CODE.AVAILABLEFREESPACE)
             {
                 DriveInfo d = new DriveInfo(Path.GetPathRoot(context.selectDirectory));
                 double fileSize = context.GetClientVersion().size;
                 double freeSpace = d.TotalFreeSpace;
                 string size = Util.CalcByteString(fileSize, 2);
                 string space = Util.CalcByteString(freeSpace, 0);
-                string extra2 = "\n" + Properties.Resources.Available + "　" + space;
-                extra = Properties.Resources.InstalledSize + "　" + size + extra2;
+                extra = Properties.Resources.InstalledSize + "　" + size + "\n" + Properties.Resources.Available + "　" + space;
             }
             MainWindow.DialogInfo dialogInfo = new MainWindow.DialogInfo
             {
@@ -338,19 +319,17 @@ namespace Launcher
             return false;
         }
 
-        private bool ShowExitDialog(string message, ERROR_CODE erroeCode, Exception exception)
+        private bool ShowExitDialog(string message, ERROR_CODE errorCode, Exception exception)
         {
-            string mess_title = Properties.Resources.Title;
-            _ = System.Windows.MessageBox.Show(message, mess_title, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            _ = System.Windows.MessageBox.Show(message, Properties.Resources.Title, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
             context.IsExit = true;
             EventManager.SendExit(this, 0);
             return true;
         }
 
-        private bool ShowLauncherUpdateDialog(string message, ERROR_CODE erroeCode, Exception exception)
+        private bool ShowLauncherUpdateDialog(string message, ERROR_CODE errorCode, Exception exception)
         {
-            string mess_title = Properties.Resources.Title;
-            _ = System.Windows.MessageBox.Show(message, mess_title, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            _ = System.Windows.MessageBox.Show(message, Properties.Resources.Title, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
             //管理者権限で再起動
             Util.RestartAdministrator(context, false);
             return true;
