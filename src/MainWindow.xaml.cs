@@ -50,7 +50,7 @@ namespace Launcher
         int viewBannerNum = 0;
 
         const double tabSize = 192;
-        bool isMoveOptoinTab = false;
+        bool isMoveOptionTab = false;
         bool isCoercionStop = false;
 
 
@@ -91,13 +91,8 @@ namespace Launcher
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            double w1 = SystemParameters.PrimaryScreenWidth;
-            double h1 = SystemParameters.PrimaryScreenHeight;
-            double w2 = this.ActualWidth;
-            double h2 = this.ActualHeight;
-
-            this.Left = (w1 - w2) / 2;
-            this.Top = (h1 - h2) / 2;
+            this.Left = (SystemParameters.PrimaryScreenWidth - this.ActualWidth) / 2;
+            this.Top = (SystemParameters.PrimaryScreenHeight - this.ActualHeight) / 2;
 
             SaveDefaultPosition();
 
@@ -134,15 +129,15 @@ namespace Launcher
             // keeps its trailing separator and "culture_setting.txt" can be appended directly.
             string? resourcePath = Assembly.GetEntryAssembly()?.Location.Replace("Launcher.dll", "");
 
-            bool isCultrure = false;
+            bool isCultureChanged = false;
             if (File.Exists(resourcePath + "culture_setting.txt"))
             {
-                isCultrure = ResourceService.Current.ChangeCulture(File.ReadAllText(resourcePath + "culture_setting.txt"));
+                isCultureChanged = ResourceService.Current.ChangeCulture(File.ReadAllText(resourcePath + "culture_setting.txt"));
             }
 
             // When no saved culture exists or it fails to apply, the current culture is applied
             // and written back so the next start reads it from the file.
-            if (!isCultrure)
+            if (!isCultureChanged)
             {
                 ResourceService.Current.ChangeCulture(ResourceService.Current.GetCurrentCultureName());
                 SetCultureSetting(ResourceService.Current.GetCurrentCultureName());
@@ -309,7 +304,7 @@ namespace Launcher
         /// </summary>
         private void EventManager_EventUpdateWindow(object? sender, UpdateWindow updateWindow)
         {
-            if (context!.IsExit) { return; };
+            if (context!.IsExit) { return; }
             this.Dispatcher.Invoke(() =>
             {
                 ChangeVisibleProgressBar(updateWindow.visibleProgressBar);
@@ -324,12 +319,12 @@ namespace Launcher
         /// </summary>
         private void EventManager_EventUpdateProgressBar(object? sender, DownloadProgress dp)
         {
-            if (context!.IsExit) { return; };
+            if (context!.IsExit) { return; }
             this.Dispatcher.Invoke(() =>
             {
                 try
                 {
-                    if (context.IsExit) { return; };
+                    if (context.IsExit) { return; }
 
                     // Width is scaled to the fixed 310-pixel track. For example, 50 of 200 units
                     // read gives 310 / 200 * 50 = 77.5 pixels.
@@ -342,7 +337,7 @@ namespace Launcher
                     if (dp.ReadByte < 1) { return; }
                     if (dp.Per < 1) { return; }
 
-                    if (context.IsExit) { return; };
+                    if (context.IsExit) { return; }
                     // A speed of zero or less is treated as the install or unzip phase, and a
                     // positive speed as the download phase. Each phase uses its own resource
                     // strings.
@@ -352,30 +347,24 @@ namespace Launcher
                         // replaces the byte counter.
                         if (!this.isRepair)
                         {
-                            string sub_u = String.Format(Properties.Resources.InstallStatus_U, dp.Message, dp.Per);
-                            subUText.Content = sub_u;
-                            string sub_d = String.Format(Properties.Resources.InstallStatus_D, dp.ReadByte + dp.ContentLengthUnit, dp.ContentLength + dp.ContentLengthUnit);
-                            subDText.Content = sub_d;
+                            subUText.Content = String.Format(Properties.Resources.InstallStatus_U, dp.Message, dp.Per);
+                            subDText.Content = String.Format(Properties.Resources.InstallStatus_D, dp.ReadByte + dp.ContentLengthUnit, dp.ContentLength + dp.ContentLengthUnit);
                         }
                         else
                         {
-                            string sub_u = String.Format(Properties.Resources.InstallStatus_U, dp.Message, dp.Per);
-                            subUText.Content = sub_u;
+                            subUText.Content = String.Format(Properties.Resources.InstallStatus_U, dp.Message, dp.Per);
                         }
                     }
                     else
                     {
                         if (!this.isRepair)
                         {
-                            string sub_u = String.Format(Properties.Resources.DownloadStatus_U, dp.Message, dp.Per);
-                            subUText.Content = sub_u;
-                            string sub_d = String.Format(Properties.Resources.DownloadStatus_D, dp.ReadByte + dp.ContentLengthUnit, dp.ContentLength + dp.ContentLengthUnit);
-                            subDText.Content = sub_d;
+                            subUText.Content = String.Format(Properties.Resources.DownloadStatus_U, dp.Message, dp.Per);
+                            subDText.Content = String.Format(Properties.Resources.DownloadStatus_D, dp.ReadByte + dp.ContentLengthUnit, dp.ContentLength + dp.ContentLengthUnit);
                         }
                         else
                         {
-                            string sub_u = String.Format(Properties.Resources.DownloadStatus_U, dp.Message, dp.Per);
-                            subUText.Content = sub_u;
+                            subUText.Content = String.Format(Properties.Resources.DownloadStatus_U, dp.Message, dp.Per);
                         }
                     }
                 }
@@ -1254,7 +1243,7 @@ namespace Launcher
             int size = next - pos;
             if (size == 0) { return; }
 
-            bool isRight = size >= 0 ? true : false;
+            bool isRight = size >= 0;
 
             size = size >= 0 ? size : -size;
             if (size > max / 2)
@@ -1286,8 +1275,8 @@ namespace Launcher
         /// </summary>
         private async void SlideOptionTab(double offset, bool immediately = false)
         {
-            if (this.isMoveOptoinTab) { return; }
-            this.isMoveOptoinTab = true;
+            if (this.isMoveOptionTab) { return; }
+            this.isMoveOptionTab = true;
 
 
             var to = offset;
@@ -1306,7 +1295,7 @@ namespace Launcher
             if (immediately)
             {
                 this.optionScrollViewer.ScrollToVerticalOffset(to);
-                this.isMoveOptoinTab = false;
+                this.isMoveOptionTab = false;
                 this.isCoercionStop = false;
                 return;
             }
@@ -1336,7 +1325,7 @@ namespace Launcher
                 vel -= deceleration;
                 await Task.Delay(15);
             }
-            this.isMoveOptoinTab = false;
+            this.isMoveOptionTab = false;
             this.isCoercionStop = false;
         }
 
@@ -1533,8 +1522,8 @@ namespace Launcher
             string availableText = Properties.Resources.Available + " " + freeSpaceStr;
             string installedSizeText = Properties.Resources.InstalledSize + " " + needSizeStr;
 
-            downloadSize.Text = installedSizeText ?? "";
-            freespaceSize.Text = availableText ?? "";
+            downloadSize.Text = installedSizeText;
+            freespaceSize.Text = availableText;
 
             if (context.GetClientVersion().size > info.AvailableFreeSpace)
             {
