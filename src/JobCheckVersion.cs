@@ -1,8 +1,4 @@
 using System;
-
-
-
-using System.Security.Cryptography;
 using Launcher.Properties;
 
 namespace Launcher
@@ -17,9 +13,7 @@ namespace Launcher
             }
 
             //現在のランチャーのバージョン
-            var nowPath = context.NowLauncherVersion();
-
-            var nowVersion = new Version(nowPath);
+            var nowVersion = new Version(context.NowLauncherVersion());
             var latestVersion = new Version(context.GetLatestLauncherVersion().launcherVersion);
 
             EventManager.SendUpdateWindow(this, new UpdateWindow(Resources.LatestVersionInstalled, false));

@@ -28,7 +28,7 @@ namespace Launcher
                 wc.Headers.Add("md5", "mmmmmmmmmm"); // サーバーに正しいmd5を返させて正常側にするための値
                 wc.Headers.Add("size", "45000"); // サーバーに正しいサイズ(最新と比較)を返させて正常側にするための値
 
-                var req = wc.DownloadString(uri);
+                var versionJson = wc.DownloadString(uri);
 
                 JsonSerializerOptions op = new JsonSerializerOptions
                 {
@@ -36,18 +36,17 @@ namespace Launcher
                     AllowTrailingCommas = true, // 末尾のカンマを認める
                 };
 
-                var res = JsonSerializer.Deserialize<ResponseVersionJson>(req, op);
-                context.Response = res;
+                context.Response = JsonSerializer.Deserialize<ResponseVersionJson>(versionJson, op);
 
                 wc.Headers.Add("user-agent", "curl/7.81.0");
-                var uri2 = new Uri(CONST.NEWSINFOAPI_URL);
-                string json = wc.DownloadString(uri2);
+                var newsUri = new Uri(CONST.NEWSINFOAPI_URL);
+                string json = wc.DownloadString(newsUri);
 
-                ResponseNewsJson res2 = JsonSerializer.Deserialize<ResponseNewsJson>(json, op);
+                ResponseNewsJson news = JsonSerializer.Deserialize<ResponseNewsJson>(json, op);
 
-                EventManager.SetNews(this, res2.newsInfoList);
+                EventManager.SetNews(this, news.newsInfoList);
 
-                EventManager.AddBannerInfo(this, res2.bannerInfoList);
+                EventManager.AddBannerInfo(this, news.bannerInfoList);
             }
 
             return true;

@@ -79,10 +79,10 @@ namespace Launcher
             var sjd = new SubJobDownload();
             sjd.Start(url, context.selectDirectory + "\\" + fileName);
 
-            string m = Launcher.FileHash.CalcMD5(context.selectDirectory + "\\" + fileName);
+            string md5 = FileHash.CalcMD5(context.selectDirectory + "\\" + fileName);
             
             //ファイルチェック
-            if (!DEBUG_FLAG.IS_NOMD5CHECK && !m.Equals(context.GetClientVersion().md5))
+            if (!DEBUG_FLAG.IS_NOMD5CHECK && !md5.Equals(context.GetClientVersion().md5))
             {
                 //DLしたファイル削除
                 File.Delete(context.selectDirectory + "\\" + fileName);

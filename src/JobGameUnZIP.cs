@@ -49,7 +49,6 @@ namespace Launcher
             }
             Directory.Move(destinationDirectoryName + "/" + zip_dir + "_temp", destinationDirectoryName + "/" + zip_dir);
 
-            string currentDirectory = System.Reflection.Assembly.GetEntryAssembly().Location.Replace("Launcher.dll", "");
             RegistryKey reg = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\{1E76E77C-6DEA-48AE-9A6D-989764A9DEV}}_is1");
             reg.SetValue("ApplicationDataInstallLocation", destinationDirectoryName + CONST.GAME_DIR);
             reg.Close();
@@ -67,10 +66,10 @@ namespace Launcher
             }
 
             string fileName = Path.GetFileName(context.GetClientVersion().clientUrl);
-            int fileAttr = fileName.IndexOf("?");
-            if (fileAttr > 0)
+            int index = fileName.IndexOf("?");
+            if (index > 0)
             {
-                fileName = fileName.Substring(0, fileAttr);
+                fileName = fileName.Substring(0, index);
             }
             DriveInfo d = new DriveInfo(Path.GetPathRoot(context.selectDirectory));
             if (!d.IsReady)
@@ -100,7 +99,7 @@ namespace Launcher
         private static void Report(object? sender, ZipProgress zipProgress)
         {
             DownloadProgress downloadProgress = new DownloadProgress();
-            double zipProgressPer = ((double)zipProgress.Processed / (double)zipProgress.Total);
+            double zipProgressPer = (double)zipProgress.Processed / zipProgress.Total;
             downloadProgress.ContentLength = zipProgress.Total;
             downloadProgress.ReadByte = zipProgress.Processed;
             downloadProgress.Per = (long)(zipProgressPer * 100);

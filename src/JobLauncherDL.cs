@@ -24,10 +24,10 @@ namespace Launcher
 
             string url = context.GetLatestLauncherVersion().launcherUrl;
             string fileName = Path.GetFileName(url);
-            string temFilePath = Path.GetTempPath() + fileName;
+            string tempFilePath = Path.GetTempPath() + fileName;
 
             SubJobDownload subJobDownload = new SubJobDownload();
-            subJobDownload.Start(url, temFilePath);
+            subJobDownload.Start(url, tempFilePath);
 
             return true;
         }
