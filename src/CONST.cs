@@ -15,11 +15,11 @@ namespace Launcher
         //インストールする時に上に作ったフォルダ名で作成する
         public const string GAMEDIR_NAME = "";
         public static readonly string DEFAULTDIRECTORY_NAME = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-        public const string CORP_NAME = "\\" +  "Northwind Studio";
+        public const string CORP_NAME = "\\Northwind Studio";
 
         public static readonly string DEFAULT_APP_PATH = Path.Combine(DEFAULTDIRECTORY_NAME, CORP_NAME.TrimStart('\\'));
 
-        public const string GAMEEXE_NAME = "\\" + "FenvavioApps" + "\\" + "Fenvavio" + "\\" + "Fenvavio.exe";
+        public const string GAMEEXE_NAME = GAME_DIR + "\\Fenvavio\\Fenvavio.exe";
         public const string GAME_DIR = "\\FenvavioApps";
         public const string CONFIGFILE_NAME = "launcher.xml";
         //ダウンロードタイムアウト時間

@@ -46,7 +46,7 @@ namespace Launcher
                 using (var sr = new StreamReader(fullPath, new UTF8Encoding(false)))
                 using (var reader = XmlReader.Create(sr))
                 {
-                    context.ConfigFile = (Launcher.ConfigFile)serializer.Deserialize(reader);
+                    context.ConfigFile = (ConfigFile)serializer.Deserialize(reader);
                 }
             }
             else
@@ -84,8 +84,8 @@ namespace Launcher
         }
         static string GetFullPath()
         {
-            return System.IO.Path.GetFullPath(
-                Path.GetFullPath(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\" + CONST.CORP_NAME + "\\" + "Fenvavio Launchar") 
+            return Path.GetFullPath(
+                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\" + CONST.CORP_NAME + "\\" + "Fenvavio Launchar"
                 + "\\" + CONST.CONFIGFILE_NAME);
         }
     }
